@@ -1,0 +1,76 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+
+namespace fastJSON
+{
+	public class JSON {
+
+		public static readonly JSON Instance = new JSON();
+
+		public JSON(){
+		}
+
+		public string ToJSON(object obj, bool throaway){
+
+			string str = JsonConvert.SerializeObject(obj);
+
+			return str;
+		}
+
+		public object Parse(string json){
+
+			IDictionary obj = JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
+
+			return obj;
+		}
+
+
+
+		public object NestedParse(string json){
+
+			String jsonData = json;
+			IDictionary<string,object> obj = JsonConvert.DeserializeObject<IDictionary<string,object>>(jsonData
+	               ,new MyConverter()
+	       );
+			return obj;
+		}
+
+	}
+	
+	public class MyConverter : CustomCreationConverter<IDictionary<string,object>>
+	{
+	    /** 
+	     * create the instance of the derived class.
+	     * 
+	     */
+	    public override IDictionary<string, object> Create(Type objectType)
+	    {
+	        return new Dictionary<string, object>();
+	    }
+	 
+	    /** 
+	     * determine if this class can be converted.
+	     */
+	    public override bool CanConvert(Type objectType)
+	    {
+	        return objectType == typeof (object) || base.CanConvert(objectType);
+	    }
+	 
+	    /** 
+	     * override the default Json reader.
+	     */
+	    public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+	    {
+	        if (reader.TokenType == JsonToken.StartObject 
+	              || reader.TokenType == JsonToken.Null)
+	            return base.ReadJson(reader,objectType, existingValue,serializer);
+	        return serializer.Deserialize(reader);
+	    }
+	    
+	}
+
+}
