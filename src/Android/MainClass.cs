@@ -8,7 +8,6 @@ using Android.Util;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Org.Json;
 
 using System.Linq;
 
@@ -263,7 +262,7 @@ namespace Webkit
 				DateTime now = DateTime.Now;
 				string datestring = now.ToString("M/d/yyyy hh:mm:ss tt");
 				Log.Info("WebKit", field + " = " + text);
-				File.AppendAllText("/mnt/sdcard/log.txt", datestring + ": " + field + " = " + text + "\n");
+				File.AppendAllText(logPath, datestring + ": " + field + " = " + text + "\n");
 			}
 		}
 
