@@ -38,9 +38,11 @@ class Launcher
 	{
 		for (; sent < Device.SentOut.Count; sent++)
 			Console.WriteLine ("> sent to another app: " + Device.SentOut [sent].Action + " " + Device.SentOut [sent].Data);
-		if (Device.Top == null)
+		if (Device.Top == null) {
 			Console.WriteLine ("> no activity left");
-		else
-			Console.WriteLine ("> " + Device.Top.GetType ().Name + " shows " + (WebViewOnTop ().Data ?? WebViewOnTop ().Url) + (WebViewOnTop ().TimersPaused ? " (paused)" : ""));
+			return;
+		}
+		WebView web = WebViewOnTop ();
+		Console.WriteLine ("> " + Device.Top.GetType ().Name + " shows " + (web.Data ?? web.Url) + (web.TimersPaused ? " (paused)" : ""));
 	}
 }
