@@ -52,6 +52,7 @@ namespace Android.App
 		{
 			Type resource = GetType ().Assembly.GetTypes ().First (t => t.Name == "Resource" && !t.IsNested);
 			string name = resource.GetNestedType ("Layout").GetFields ().First (f => (int)f.GetValue (null) == layoutResID).Name;
+			Type ids = resource.GetNestedType ("Id");
 			XNamespace android = "http://schemas.android.com/apk/res/android";
 			views.Clear ();
 			foreach (XElement element in XDocument.Load (Path.Combine (AppContext.BaseDirectory, "Resources", "layout", name + ".axml")).Descendants ()) {
@@ -59,7 +60,7 @@ namespace Android.App
 				if (id == null || !id.StartsWith ("@+id/"))
 					continue;
 				View view = element.Name.LocalName == "WebView" ? new WebView () : element.Name.LocalName == "ImageButton" ? new ImageButton () : new View ();
-				views [(int)resource.GetNestedType ("Id").GetField (id.Substring (5)).GetValue (null)] = view;
+				views [(int)ids.GetField (id.Substring (5)).GetValue (null)] = view;
 			}
 		}
 
