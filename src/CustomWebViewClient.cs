@@ -22,7 +22,7 @@ namespace Webkit
 				return true;
 			}
 
-			if (url.Contains(".box.com")){
+			if (url.Contains(".box.com") || (view == MainClass.web_view && !url.StartsWith("file://"))){
 			
 				var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
 				intent.AddFlags(ActivityFlags.NewTask);

@@ -137,10 +137,10 @@ namespace Webkit
 				string storedString = File.ReadAllText(path);
 
 				IDictionary storedDict = new Dictionary<string,object>();
-				storedDict = fastJSON.JSON.Instance.Parse(storedString) as IDictionary;
 				string storedName = "";
 				long storedVersion = 0;
 				try{
+					storedDict = fastJSON.JSON.Instance.Parse(storedString) as IDictionary;
 					storedName = (string)storedDict["name"];
 					storedVersion = (long)storedDict["version"];	
 				}catch(Exception e){
@@ -172,13 +172,7 @@ namespace Webkit
 
 		public void extractZipAndCopyVersion(){
 			logString("extractZipAndCopyVersion", "");
-			//copy version file
 			if(!Directory.Exists(basePath)) Directory.CreateDirectory(basePath);
-			using(var fileIn = Assets.Open(versionName)){
-				using(var file = File.Create(basePath + versionName)){
-					fileIn.CopyTo(file);
-				}
-			}
 			logString("extractZipAndCopyVersion", "1");
 			//unzip html files
 			string outputDir = basePath + baseHTML;
@@ -236,7 +230,12 @@ namespace Webkit
 			}
 
 			handleGuid();
-
+			//copy version file last, so that an unpacking cut short is done again at the next start
+			using(var fileIn = Assets.Open(versionName)){
+				using(var file = File.Create(basePath + versionName)){
+					fileIn.CopyTo(file);
+				}
+			}
 
 			logString("unzip", "load webview");
 			web_view.LoadUrl("file:///" + basePath + baseHTML + subHTML + "/index.html");
@@ -247,7 +246,7 @@ namespace Webkit
 
 		public override bool OnKeyDown (Android.Views.Keycode keyCode, Android.Views.KeyEvent e)
 		{
-			if (keyCode == Android.Views.Keycode.Back) {
+			if (keyCode == Android.Views.Keycode.Back && web_view.CanGoBack()) {
 				web_view.GoBack ();
 				return true;
 			}

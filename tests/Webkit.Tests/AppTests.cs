@@ -62,6 +62,15 @@ public class AppTests : IDisposable
 		Assert.Equal ("edited", File.ReadAllText (Path.Combine (html, "index.html")));
 		Assert.Equal ("file:///" + html + "//index.html", MainClass.web_view.Url);
 		File.WriteAllText (Path.Combine (device, "files", "version.json"), "{\"name\":\"templatebuild\",\"version\":0}");
+		// An unpacking cut short at index.html, then a version file cut short: each start after them unpacks again.
+		File.Delete (Path.Combine (html, "index.html"));
+		Directory.CreateDirectory (Path.Combine (html, "index.html"));
+		Assert.Throws<UnauthorizedAccessException> (() => Launch ());
+		Directory.Delete (Path.Combine (html, "index.html"));
+		Launch ();
+		Assert.Contains ("Android.callC", File.ReadAllText (Path.Combine (html, "index.html")));
+		File.WriteAllText (Path.Combine (html, "index.html"), "edited");
+		File.WriteAllText (Path.Combine (device, "files", "version.json"), "{\"name\":\"templatebuild\",");
 		Launch ();
 		Assert.Contains ("Android.callC", File.ReadAllText (Path.Combine (html, "index.html")));
 		Assert.Equal (guid, File.ReadAllText (Path.Combine (html, "guid.txt")));
@@ -107,17 +116,18 @@ public class AppTests : IDisposable
 	}
 
 	[Fact]
-	public void BoxLinksGoToAnotherAppAndOthersLoad ()
+	public void LinksInTheMainPageLoadOnlyLocalPages ()
 	{
-		Launch ();
+		string page = "file:///" + Launch () + "/page.html";
 		MainClass.web_view.Tap ("https://www.box.com/s/x");
 		MainClass.web_view.Tap ("https://m.box.com/s/y");
 		MainClass.web_view.Tap ("https://example.org/page");
+		MainClass.web_view.Tap (page);
 		MainClass.web_view.Console ("hello console", 3);
-		Assert.Equal (new[] { "https://m.box.com/browse/0", "https://m.box.com/s/y" }, Device.SentOut.Select (i => i.Data.ToString ()));
-		Assert.Equal ("https://example.org/page", MainClass.web_view.Url);
-		Assert.Contains ("url = https://example.org/page\n", Log);
-		Assert.Contains ("onConsoleMessage = 3 https://example.org/page hello console\n", Log);
+		Assert.Equal (new[] { "https://m.box.com/browse/0", "https://m.box.com/s/y", "https://example.org/page" }, Device.SentOut.Select (i => i.Data.ToString ()));
+		Assert.Equal (page, MainClass.web_view.Url);
+		Assert.Contains ("url = " + page + "\n", Log);
+		Assert.Contains ("onConsoleMessage = 3 " + page + " hello console\n", Log);
 	}
 
 	[Fact]
@@ -125,13 +135,17 @@ public class AppTests : IDisposable
 	{
 		Launch ();
 		string start = MainClass.web_view.Url;
-		MainClass.web_view.Tap ("https://example.org/page");
+		MainClass.web_view.Tap (start + "#next");
 		Assert.True (Device.Back ());
 		Assert.Equal (start, MainClass.web_view.Url);
 		Device.Pause ();
 		Assert.True (MainClass.web_view.Paused && MainClass.web_view.TimersPaused);
 		Device.Resume ();
 		Assert.False (MainClass.web_view.Paused || MainClass.web_view.TimersPaused);
+		// Back at the first page of the history leaves the app.
+		Device.Back ();
+		Device.Back ();
+		Assert.Null (Device.Top);
 	}
 
 	[Fact]
