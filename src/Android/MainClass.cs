@@ -53,7 +53,7 @@ namespace Webkit
 			web_view.Settings.JavaScriptEnabled = true;
 			web_view.Settings.AllowFileAccess = true;
 			web_view.Settings.DomStorageEnabled = true;
-			web_view.AddJavascriptInterface(new Foo(this), "Android");
+			web_view.AddJavascriptInterface(new JsInterface(this), "Android");
 
 			web_view.SetWebViewClient(new CustomWebViewClient());
 			web_view.SetWebChromeClient(new CustomWebChromeClient());
@@ -341,10 +341,10 @@ namespace Webkit
 
 	}
 
-	class Foo : Java.Lang.Object{
+	class JsInterface : Java.Lang.Object{
 		Android.Content.Context context;
 
-		public Foo(Android.Content.Context context){
+		public JsInterface(Android.Content.Context context){
 			this.context = context;
 		}
 
