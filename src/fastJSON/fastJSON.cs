@@ -34,14 +34,14 @@ namespace fastJSON
 
 			String jsonData = json;
 			IDictionary<string,object> obj = JsonConvert.DeserializeObject<IDictionary<string,object>>(jsonData
-	               ,new MyConverter()
+	               ,new DictionaryConverter()
 	       );
 			return obj;
 		}
 
 	}
 	
-	public class MyConverter : CustomCreationConverter<IDictionary<string,object>>
+	public class DictionaryConverter : CustomCreationConverter<IDictionary<string,object>>
 	{
 	    /** 
 	     * create the instance of the derived class.
