@@ -98,9 +98,7 @@ namespace Webkit
 			string path = basePath + baseHTML + subHTML + uuidFile;
 			if(!File.Exists(path)){
 				logString("handleGuid", "creating guid");
-				Guid g = Guid.NewGuid();
-                string guid = g.ToString();
-				File.WriteAllText(path, guid);
+				File.WriteAllText(path, Guid.NewGuid().ToString());
 			}
 			else{
 				logString("handleGuid", "found guid");

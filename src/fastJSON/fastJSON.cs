@@ -16,27 +16,19 @@ namespace fastJSON
 
 		public string ToJSON(object obj, bool throaway){
 
-			string str = JsonConvert.SerializeObject(obj);
-
-			return str;
+			return JsonConvert.SerializeObject(obj);
 		}
 
 		public object Parse(string json){
 
-			IDictionary obj = JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
-
-			return obj;
+			return JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
 		}
 
 
 
 		public object NestedParse(string json){
 
-			String jsonData = json;
-			IDictionary<string,object> obj = JsonConvert.DeserializeObject<IDictionary<string,object>>(jsonData
-	               ,new DictionaryConverter()
-	       );
-			return obj;
+			return JsonConvert.DeserializeObject<IDictionary<string,object>>(json, new DictionaryConverter());
 		}
 
 	}
